@@ -17,18 +17,16 @@ namespace Selnotec.SqlProc
         /// <returns>DataTable</returns>
         public static DataTable Pagination_Currencys(Pagination_Currency parameter)
         {
-            DataTable dt = null;
             SqlCommand cmd = new SqlCommand("Pagination_Currency");
             cmd.CommandType = CommandType.StoredProcedure;
             cmd = Pagination_Currency_Parameter(parameter, cmd);
 
             SqlConns sql = new SqlConns();
-            object[] tables = null; ;
-            tables = sql.ExecProcedures(cmd);
+            object[] tables = sql.ExecProcedures(cmd);
             sql.SqlClose();
 
             DataSet ds = (DataSet)tables[0];
-            dt = ds.Tables[0];
+            DataTable dt = ds.Tables[0];
             if (tables.Length > 1)
             {
                 ArrayList alRet = (ArrayList)tables[1];
@@ -78,18 +76,16 @@ namespace Selnotec.SqlProc
         /// <returns>DataTable</returns>
         public static DataTable Pagination_Currency_Exts(Pagination_Currency_Ext parameter)
         {
-            DataTable dt = null;
             SqlCommand cmd = new SqlCommand("Pagination_Currency_Ext");
             cmd.CommandType = CommandType.StoredProcedure;
             cmd = Pagination_Currency_Ext_Parameter(parameter, cmd);
 
             SqlConns sql = new SqlConns();
-            object[] tables = null; ;
-            tables = sql.ExecProcedures(cmd);
+            object[] tables = sql.ExecProcedures(cmd);
             sql.SqlClose();
 
             DataSet ds = (DataSet)tables[0];
-            dt = ds.Tables[0];
+            DataTable dt = ds.Tables[0];
             if (tables.Length > 1)
             {
                 ArrayList alRet = (ArrayList)tables[1];
